@@ -234,7 +234,7 @@ public class MrAdManager : MonoBehaviour
 
         GameData.Instance.diamondsNum += 5;
 
-        TipManager.ins.ShowText("恭喜获得5钻石");
+        ShowTips("恭喜获得5钻石");
         commitBg.DOScale(0, 0.3f).SetEase(Ease.InBack).OnComplete(() =>
         {
             commitPanel.gameObject.SetActive(false);

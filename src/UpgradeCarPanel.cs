@@ -1,4 +1,6 @@
+using BelviNia.SDKPlugin.DataAccess.AutoJson;
 using DG.Tweening;
+using TJ.DevKit;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -120,7 +122,7 @@ public class UpgradeCarPanel : BasePanel
 		// here.
 		if (GameData.Instance.diamondsNum < 5m)
 		{
-			TipManager.ins.ShowText("钻石不足");
+			MrAdManager.Instance.ShowTips("钻石不足");
 			return;
 		}
 		GameData.Instance.diamondsNum -= 5m;

@@ -1,0 +1,7 @@
+public class CarItem
+{
+	public int ID;
+
+	// Resources path of the car's sprite.
+	public string SpritePath;
+}

@@ -1,0 +1,4 @@
+public class GameController
+{
+	public static readonly EventDispatcher EventDispatcher = new EventDispatcher();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// 每日签到
+public class MrQianDao : MonoBehaviour
+{
+}
