@@ -183,7 +183,9 @@ public class AdManagerTests : SceneTest
         Assert.Equal(0, Count("[TJSDK] banner shown at Middle_Bottom"));
         Engine.Run(0.2f);
         Assert.Equal(1, Count("[TJSDK] banner shown at Middle_Bottom"));
-        Engine.Run(63f);
+        Engine.Run(62.8f);
+        Assert.Equal(1, Count("[TJSDK] banner shown at Middle_Bottom"));
+        Engine.Run(0.2f);
         Assert.Equal(2, Count("[TJSDK] banner shown at Middle_Bottom"));
         adManager.CloseBanner();
         Engine.Run(70f);
