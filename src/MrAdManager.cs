@@ -370,6 +370,8 @@ public class MrAdManager : MonoBehaviour
                 if (codeNum >= 1 && codeNum <= 999999 && redeemType[0] == "n")
                 {
                     ShowTips("恭喜获得500镑");
+                    GameData.Instance.coinNum += 500;
+                    GameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
                     PlayerCoinEffect();
                     redeemType[0] = "y";
                     // The whole slot string is rewritten so the other slots keep their state. Each
@@ -388,6 +390,8 @@ public class MrAdManager : MonoBehaviour
                 if (codeNum >= 1 && codeNum <= 999999 && redeemType[1] == "n")
                 {
                     ShowTips("恭喜获得500镑");
+                    GameData.Instance.coinNum += 500;
+                    GameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
                     PlayerCoinEffect();
                     redeemType[1] = "y";
                     PlayerPrefs.SetString("REDEEM", redeemType[0] + redeemType[1] + redeemType[2]);
@@ -404,6 +408,8 @@ public class MrAdManager : MonoBehaviour
                 if (codeNum >= 1 && codeNum <= 999999 && redeemType[2] == "n")
                 {
                     ShowTips("恭喜获得500镑");
+                    GameData.Instance.coinNum += 500;
+                    GameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
                     PlayerCoinEffect();
                     redeemType[2] = "y";
                     PlayerPrefs.SetString("REDEEM", redeemType[0] + redeemType[1] + redeemType[2]);

@@ -69,7 +69,8 @@ public class UIManager {
             go.transform.SetParent(this.CanvasTransform, false);
             panel = go.GetComponent<BasePanel>();
             // The instance is cached, so later calls reuse it rather than instantiating again.
-            panelDic.Add(paneltype, panel);
+            // A destroyed panel's entry is replaced.
+            panelDic[paneltype] = panel;
             return panel;
         }
         else

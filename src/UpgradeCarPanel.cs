@@ -73,6 +73,8 @@ public class UpgradeCarPanel : BasePanel
 	{
 		SoundControl.Instance.PlaySoundUI("level_up", 1f);
 		base.gameObject.SetActive(true);
+		// Stops a closing scale tween, whose completion would hide the panel again.
+		this.panelRoot.DOKill(false);
 		this.panelRoot.localScale = Vector3.zero;
 		this.CG = base.gameObject.GetOrAddComponent<CanvasGroup>();
 		this.CG.DOKill(false);
@@ -101,8 +103,12 @@ public class UpgradeCarPanel : BasePanel
 			return;
 		}
 		this.Closing = true;
-		// Stops a fade-in that is still running so it does not fight the fade-out.
+		// Stops a fade-in, scale-in or looping arrow that is still running so it does not fight the
+		// fade-out or run while hidden; OnEnter starts the arrow again.
 		this.CG.DOKill(false);
+		this.panelRoot.DOKill(false);
+		this.arrorImage.transform.DOKill(false);
+		this.arrorImage.DOKill(false);
 		this.CG.DOFade(0f, 0.2f).SetUpdate(true).SetEase(Ease.InBack);
 		this.panelRoot.DOScale(Vector3.zero, 0.2f).SetUpdate(true).SetEase(Ease.InBack).OnComplete(delegate()
 		{

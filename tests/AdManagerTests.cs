@@ -112,6 +112,7 @@ public class AdManagerTests : SceneTest
         Assert.Equal("恭喜获得500镑", adManager.tipsTxt.text);
         Assert.Contains("[screen] coinEffect plays", Output);
         Assert.Equal("ynn", PlayerPrefs.GetString("REDEEM"));
+        Assert.Equal(500d, GameData.Instance.coinNum);
 
         adManager.RedeemPanelCloseClick();
         Engine.Run(0.5f);

@@ -45,6 +45,11 @@ public class PanelTests : SceneTest
         Assert.Same(panel, ui.GetPanel(PanelType.UpgradeCarPanel));
         Assert.True(ui.IsGetPanel(PanelType.UpgradeCarPanel));
         Assert.False(ui.IsGetPanel(PanelType.MainPanel));
+
+        Program.LoadScene();
+        BasePanel reloaded = ui.GetPanel(PanelType.UpgradeCarPanel);
+        Assert.NotSame(panel, reloaded);
+        Assert.Same(GameObject.Find("Canvas/Panel/UpgradeCarPanel(Clone)"), reloaded.gameObject);
     }
 
     [Fact]
@@ -61,6 +66,9 @@ public class PanelTests : SceneTest
         panel.closeBtn.onClick.Invoke();
         Engine.Run(0.5f);
         Assert.False(panel.gameObject.activeSelf);
+        float arrowAlpha = panel.arrorImage.color.a;
+        Engine.Run(0.25f);
+        Assert.Equal(arrowAlpha, panel.arrorImage.color.a);
     }
 
     [Fact]

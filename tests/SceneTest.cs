@@ -28,6 +28,7 @@ public abstract class SceneTest : IDisposable
         TJCfg.adOpen = true;
         TJAds.rewardReady = true;
         GameData.Instance.diamondsNum = 0;
+        GameData.Instance.coinNum = 0;
         adManager = Program.LoadScene();
     }
 

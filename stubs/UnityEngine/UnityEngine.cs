@@ -65,10 +65,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Unloads the scene, its coroutines and tweens.
+        /// Unloads the scene, its coroutines and tweens; its objects are destroyed.
         /// </summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
@@ -103,6 +108,28 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        internal bool destroyed;
+
+        // A destroyed object compares equal to null, as the engine reports it.
+        public static bool operator ==(Object a, Object b)
+        {
+            return ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object o)
+        {
+            return base.Equals(o);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
 
         public override string ToString()
         {
