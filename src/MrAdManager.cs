@@ -364,7 +364,6 @@ public class MrAdManager : MonoBehaviour
         //如果后六位是数字
         if (int.TryParse(codeEndStr, out codeNum))
         {
-            codeNum = int.Parse(codeEndStr);
             if (codeFrontStr == "AHCRXS")
             {
                 if (codeNum >= 1 && codeNum <= 999999 && redeemType[0] == "n")
@@ -598,8 +597,8 @@ public class MrAdManager : MonoBehaviour
 
     IEnumerator IeShowBanner()
     {
-        // The loop waits 3 s, shows a bottom banner, then repeats every 60 s until CloseBanner
-        // stops it.
+        // Each pass waits 3 s, shows a bottom banner and waits 60 s, until CloseBanner stops the
+        // loop.
         while (true)
         {
             Debug.Log("打开横幅广告");
@@ -711,7 +710,7 @@ public class MrAdManager : MonoBehaviour
 
     public static void LevelFail(string level_id)
     {
-        TJGsa.LevelFail(new TJGsa.Param() { id = level_id }); ;
+        TJGsa.LevelFail(new TJGsa.Param() { id = level_id });
     }
 
     /// <summary>
