@@ -2,16 +2,15 @@ using BelviNia.SDKPlugin.DataAccess.AutoJson;
 using DG.Tweening;
 using TJ.DevKit;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class UpgradeCarPanel : BasePanel
 {
 	private void Awake()
 	{
-		this.closeBtn.onClick.AddListener(new UnityAction(this.CloseBtnClick));
-		this.rewardBtn.onClick.AddListener(new UnityAction(this.RewardBtnClick));
-		this.freeBtn.onClick.AddListener(new UnityAction(this.FreeBtnClick));
+		this.closeBtn.onClick.AddListener(this.CloseBtnClick);
+		this.rewardBtn.onClick.AddListener(this.RewardBtnClick);
+		this.freeBtn.onClick.AddListener(this.FreeBtnClick);
 	}
 
 	private void OnEnable()
@@ -26,12 +25,12 @@ public class UpgradeCarPanel : BasePanel
 		this.CarNameTxt.text = "Lv." + this.carItem.ID;
 		// The target level is capped at 50. For example, level 48 with levelUp 3 gives 51, which
 		// becomes 50.
-		int num = this.carItem.ID + levelUp;
-		if (num > 50)
+		int upLevel = this.carItem.ID + levelUp;
+		if (upLevel > 50)
 		{
-			num = 50;
+			upLevel = 50;
 		}
-		this.upItem = SlotManager.Instance.GetCarItemById(num);
+		this.upItem = SlotManager.Instance.GetCarItemById(upLevel);
 		this.carImage2.sprite = Resources.Load<Sprite>(this.upItem.SpritePath);
 		this.carImage2.SetNativeSize();
 		this.CarNameTxt2.text = "Lv." + this.upItem.ID;
@@ -42,8 +41,7 @@ public class UpgradeCarPanel : BasePanel
 		}
 		else
 		{
-			string channel = TJApp.channel;
-			switch (channel)
+			switch (TJApp.channel)
 			{
 			case "uc":
 			case "lenovo":
@@ -191,11 +189,11 @@ public class UpgradeCarPanel : BasePanel
 		{
 			result = (num / 1000000m).ToString("f2") + "m";
 		}
-		else if (num < 1000000000000L)
+		else if (num < 1000000000000m)
 		{
 			result = (num / 1000000000m).ToString("f2") + "b";
 		}
-		else if (num < 1000000000000000L)
+		else if (num < 1000000000000000m)
 		{
 			result = (num / 1000000000000m).ToString("f2") + "t";
 		}
