@@ -1,3 +1,4 @@
+using BelviNia.Data;
 using BelviNia.EvviTec.Analyze;
 using UnityEngine;
 
@@ -32,7 +33,7 @@ namespace BelviNia.EvviTec.Ads
             {
                 // Runs whether getReyunKey returned or threw, so Register always follows Init.
                 reyun.Init(reyunAPIKey,
-                    "vivo");
+                    SDKData.ChannelId);
             }
             reyun.Register();
             reyun.Login();
